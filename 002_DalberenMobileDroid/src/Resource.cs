@@ -1,0 +1,5 @@
+using _Microsoft.Android.Resource.Designer;
+
+namespace Dalberen.Mobile.Droid;
+
+public partial class Resource: ResourceConstant {}
