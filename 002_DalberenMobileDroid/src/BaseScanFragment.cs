@@ -441,16 +441,14 @@ public class BaseScanFragment : BaseFragment, EMDKManager.IEMDKListener
             {
                 String dataString = data.Data;
                 System.Console.WriteLine(dataString);
-                // The handler is taken before the index moves on, so a step handler that resets
-                // ScanSequenceIndex on failure is overwritten by the increment below it.
+                // The handler is taken before the index moves on and runs once, posted to the UI
+                // thread, which picks it up after the increment below; so a step handler that
+                // moves ScanSequenceIndex back on a bad scan has the last word.
                 var action = ScanSequence[ScanSequenceIndex];
-                // The same handler runs twice per scan, once here on the UI thread and once on the
-                // line after, so its side effects and error sound can happen twice.
                 Activity.RunOnUiThread(() =>
                 {
                     action(dataString);
                 });
-                action(dataString);
                 ScanSequenceIndex++;
             }
         }
@@ -568,8 +566,7 @@ public class BaseScanFragment : BaseFragment, EMDKManager.IEMDKListener
             if (errorText != null)
             {
                 SetError(errorText);
-                // Returns to the badge step; scanner_Data's increment afterwards may move the
-                // index past it.
+                // Returns to the badge step.
                 ScanSequenceIndex = 0;
                 return;
             }
