@@ -116,7 +116,7 @@ public class AppTests
     }
 
     [Fact]
-    public void Dialog_service_answers_with_the_operators_choice()
+    public async Task Dialog_service_answers_with_the_operators_choice()
     {
         var device = Start("serverSelection=0");
         var context = Android.App.Application.Context;
@@ -136,7 +136,7 @@ public class AppTests
         device.Press("OK");
 
         Assert.True(closed.IsCompleted);
-        Assert.Equal(-1, closed.GetAwaiter().GetResult());
+        Assert.Equal(-1, await closed);
         Assert.Equal(new[] { "no", "choice 1", "2026-12-31", "ok" }, answers);
     }
 
