@@ -105,7 +105,7 @@ public sealed class Device
     public string Item(int n)
     {
         NoDialog();
-        var list = All(Root()).FirstOrDefault(v => (v is ListView || v is RecyclerView) && Shown(v))
+        var list = ShownViews(Root()).FirstOrDefault(v => v is ListView || v is RecyclerView)
             ?? throw new InvalidOperationException("No list on the screen.");
         if (n < 0 || n >= list.Children.Count) throw new InvalidOperationException($"The list has no row {n}.");
         list.Children[n].PerformClick();
@@ -201,22 +201,11 @@ public sealed class Device
 
     private static IEnumerable<View> All(View view) => view.Children.SelectMany(All).Prepend(view);
 
-    private bool Shown(View view) => Ancestry(Root(), view)?.All(v => v.Visibility == ViewStates.Visible) == true;
+    private bool Shown(View view) => ShownViews(Root()).Contains(view);
 
-    private static List<View>? Ancestry(View from, View to)
-    {
-        if (from == to) return new List<View> { from };
-        foreach (var child in from.Children)
-        {
-            var path = Ancestry(child, to);
-            if (path != null)
-            {
-                path.Add(from);
-                return path;
-            }
-        }
-        return null;
-    }
+    /// <summary>The views the operator sees: a view that is not Visible hides its children too.</summary>
+    private static IEnumerable<View> ShownViews(View view) =>
+        view.Visibility == ViewStates.Visible ? view.Children.SelectMany(ShownViews).Prepend(view) : Enumerable.Empty<View>();
 
     private static void NoDialog()
     {

@@ -206,7 +206,7 @@ public sealed class Scanner
         UiThread.RunInBackground(() =>
         {
             scanner.Data?.Invoke(scanner, new DataEventArgs(collection));
-            scanner.Status?.Invoke(scanner, new StatusEventArgs(new StatusData(StatusData.ScannerStates.Idle, scanner._info.FriendlyName)));
+            scanner.OnStatus(StatusData.ScannerStates.Idle);
         });
         return true;
     }
@@ -231,16 +231,9 @@ public sealed class Scanner
     /// <summary>Forgets every open scanner, for a new app in the same process.</summary>
     internal static void Reset()
     {
-        lock (_gate)
-        {
-            foreach (var scanner in _live)
-            {
-                scanner._released = true;
-                scanner._enabled = false;
-                scanner._readPending = false;
-            }
-            _live.Clear();
-        }
+        List<Scanner> scanners;
+        lock (_gate) scanners = _live.ToList();
+        foreach (var scanner in scanners) scanner.Release();
     }
 
     private void ThrowIfReleased()
@@ -249,11 +242,10 @@ public sealed class Scanner
     }
 
     // The handlers are read when the background thread runs, so handlers removed by then are not called.
-    private void RaiseStatus(StatusData.ScannerStates state)
-    {
-        var status = new StatusData(state, _info.FriendlyName);
-        UiThread.RunInBackground(() => Status?.Invoke(this, new StatusEventArgs(status)));
-    }
+    private void RaiseStatus(StatusData.ScannerStates state) => UiThread.RunInBackground(() => OnStatus(state));
+
+    private void OnStatus(StatusData.ScannerStates state) =>
+        Status?.Invoke(this, new StatusEventArgs(new StatusData(state, _info.FriendlyName)));
 }
 
 public sealed class ScannerConfig
