@@ -36,9 +36,9 @@ namespace Dalberen.Core.Enums
         Other = 1000,
         [DisplayAttribute(Name = "Resolved")]
         [Description("Resolved")]
-        Resolved = 1000,
-        [DisplayAttribute(Name = "Pending")]
-        [Description("Pending")]
+        Resolved = 700,
+        [DisplayAttribute(Name = "Unknown")]
+        [Description("Unknown")]
         Unknown = 2000,
     }
 }
