@@ -41,6 +41,11 @@ public class AppTests
         Assert.Contains("Toast: Scan In Successful", done);
         Assert.Contains("Sound: Notification", done);
         Assert.Contains(View("TextViewInstruction", "Scan User"), done);
+
+        device.Scan(User);
+        Assert.Contains(View("TextViewInventoryItemId", "Inventory Item Id: NOPE"), device.Scan("IGNOPE"));
+        device.Scan("IL3");
+        Assert.Contains("Dialog: Scan In Failed\n  Barcode NOPE not found", device.Tap("ButtonScan"));
     }
 
     [Fact]
@@ -50,7 +55,9 @@ public class AppTests
         var device = Start("serverSelection=0");
         device.Tap("button_batch_scanin");
         device.Scan(User);
+        Assert.Contains(View("textview_error", "Not a valid Inventory Location Id."), device.Scan("ILx"));
         device.Scan("IL2");
+        Assert.Contains(View("textview_error", "Not a valid Inventory Item Id."), device.Scan("IIx"));
         Assert.Contains(View("textview_itemcount", "Items scanned: 1"), device.Scan("II1"));
         var screen = device.Scan("IGA102");
 
@@ -97,6 +104,14 @@ public class AppTests
         Assert.Contains("== PickingListFragment ==", reloaded);
         Assert.Contains("  row 0: 2 | 502 | Radiator for job 502", reloaded);
         Assert.DoesNotContain("Boiler for job 501", reloaded);
+
+        device.Item(0);
+        device.Scan(User);
+        device.Scan("IGA101");
+        Assert.Contains(View("textview_error", "Not a valid Inventory Location Id."), device.Scan("II3"));
+        device.Scan("IL3");
+        Assert.Contains("Toast: Picking List Scan Successful", device.Tap("button_scan"));
+        Assert.DoesNotContain("Radiator for job 502", device.Back());
     }
 
     [Fact]
@@ -110,7 +125,13 @@ public class AppTests
         device.Scan("II2");
         device.Scan("IL3");
         Assert.Contains("Toast: Picking List Scan Successful", device.Tap("button_scan"));
+        device.Scan(User);
+        device.Scan("JC3");
+        device.Scan("IGNOPE");
+        device.Scan("IL3");
+        Assert.Contains("Dialog: Picking List Scan Failed\n  Barcode NOPE not found", device.Tap("button_scan"));
 
+        device.Press("OK");
         device.Back();
         Assert.DoesNotContain("Radiator for job 502", device.Tap("button_pickinglist"));
     }
@@ -141,30 +162,39 @@ public class AppTests
     }
 
     [Fact]
-    public void A_bad_scan_shows_its_error_and_goes_back_to_the_step_it_names()
+    public void A_bad_scan_shows_its_error_and_the_same_step_is_scanned_again()
     {
+        const string Confirm = "Confirm Scan if data is correct";
         var device = Start("serverSelection=0");
         device.Tap("button_scan_sotrage");
         Assert.Contains(View("TextViewError", "Invalid User scan"), device.Scan("II2"));
         Assert.Contains(View("TextViewInstruction", "Scan Item..."), device.Scan(User));
         Assert.Contains(View("TextViewError", "Not a valid Inventory Item Id."), device.Scan(User));
+        Assert.Contains(View("TextViewError", "Not a valid Inventory Item Id."), device.Scan("IIx"));
         device.Scan("II2");
-        var badLocation = device.Scan("II3");
-        Assert.Contains(View("TextViewError", "Not a valid Inventory Location Id."), badLocation);
-        Assert.Contains(View("TextViewInventoryItemId", "Inventory Item Id: 3"), device.Scan("II3"));
+        Assert.Contains(View("TextViewError", "Not a valid Inventory Location Id."), device.Scan("II3"));
+        Assert.Contains(View("TextViewError", "Not a valid Inventory Location Id."), device.Scan("ILx"));
+        Assert.Contains(View("TextViewInstruction", Confirm), device.Scan("IL3"));
 
         device.Back();
         device.Tap("button_add_inventory");
         device.Scan(User);
-        device.Scan("XX1");
-        Assert.Contains(View("textViewAddInventoryFromProductError", "Invalid User scan"), device.Scan("PD2"));
+        Assert.Contains(View("textViewAddInventoryFromProductError", "Not a valid Product Id."), device.Scan("PDx"));
+        device.Scan("PD2");
+        Assert.Contains(View("textViewAddInventoryFromProductError", "Not a valid Barcode Id."), device.Scan("PD2"));
+        device.Scan("IG-B1");
+        Assert.Contains(View("textViewAddInventoryFromProductError", "Not a valid Inventory Location Id."), device.Scan("ILx"));
+        Assert.Contains(View("textViewAddInventoryFromProductScanInstruction", Confirm), device.Scan("IL1"));
 
         device.Back();
         device.Tap("button_picklinglistfrompaper");
         device.Scan(User);
+        Assert.Contains(View("textview_error", "Not a valid Picking List Id."), device.Scan("JCx"));
         device.Scan("JC1");
-        device.Scan("IL1");
-        Assert.Contains(View("textview_jobcostid", "Picking List Id: 2"), device.Scan("JC2"));
+        Assert.Contains(View("textview_error", "Not a valid Inventory Item Id."), device.Scan("IL1"));
+        device.Scan("II2");
+        Assert.Contains(View("textview_error", "Not a valid Inventory Location Id."), device.Scan("ILx"));
+        Assert.Contains(View("textview_instruction", Confirm), device.Scan("IL3"));
     }
 
     [Fact]

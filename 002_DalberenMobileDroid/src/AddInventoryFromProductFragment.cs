@@ -145,12 +145,11 @@ public class AddInventoryFromProductFragment : BaseScanFragment
     {
         string errorText = null;
         string messageText = null;
-        if (scanData.StartsWith("PD") && scanData.Length > 2)
+        // Replace removes every "PD" in the value, not only the prefix; text that is not a whole
+        // number is refused below.
+        if (scanData.StartsWith("PD") && scanData.Length > 2 && int.TryParse(scanData.Replace("PD", string.Empty).Trim(), out _productId))
         {
             messageText = scanData.Replace("PD", "Product Id: ");
-            // Replace removes every "PD" in the value, not only the prefix; Convert.ToInt32 throws
-            // on non-numeric text and that exception is not caught here.
-            _productId = Convert.ToInt32(scanData.Replace("PD", string.Empty).Trim());
         }
         else
         {
@@ -162,9 +161,8 @@ public class AddInventoryFromProductFragment : BaseScanFragment
             if (errorText != null)
             {
                 SetError(errorText);
-                // A bad product scan sends the operator back to the badge step, not to the product
-                // step.
-                ScanSequenceIndex = 0;
+                // Index 1 repeats the product step.
+                ScanSequenceIndex = 1;
                 return;
             }
             _buttonCancel.Enabled = true;
@@ -184,7 +182,7 @@ public class AddInventoryFromProductFragment : BaseScanFragment
         if (scanData.StartsWith("IG-") && scanData.Length > 3)
         {
             messageText = scanData.Replace("IG-", "Barcode Id: ");
-            _barCodeId = scanData.Replace("IG-", string.Empty).Trim();
+            _barCodeId = scanData.Substring(3).Trim();
         }
         else
         {
@@ -196,9 +194,8 @@ public class AddInventoryFromProductFragment : BaseScanFragment
             if (errorText != null)
             {
                 SetError(errorText);
-                // Index 1 is the product step, so a bad barcode scan also asks for the product
-                // again.
-                ScanSequenceIndex = 1;
+                // Index 2 repeats the barcode step.
+                ScanSequenceIndex = 2;
                 return;
             }
             _buttonCancel.Enabled = true;
@@ -215,10 +212,9 @@ public class AddInventoryFromProductFragment : BaseScanFragment
     {
         string errorText = null;
         string messageText = null;
-        if (scanData.StartsWith("IL") && scanData.Length > 2)
+        if (scanData.StartsWith("IL") && scanData.Length > 2 && int.TryParse(scanData.Replace("IL", string.Empty).Trim(), out _inventoryLocationId))
         {
             messageText = scanData.Replace("IL", "Inventory Location Id: ");
-            _inventoryLocationId = Convert.ToInt32(scanData.Replace("IL", string.Empty).Trim());
         }
         else
         {
@@ -230,8 +226,8 @@ public class AddInventoryFromProductFragment : BaseScanFragment
             if (errorText != null)
             {
                 SetError(errorText);
-                // Index 2 repeats the barcode step, one step before this one.
-                ScanSequenceIndex = 2;
+                // Index 3 repeats the location step.
+                ScanSequenceIndex = 3;
                 return;
             }
             _textViewInventoryLocationId.Text = messageText;

@@ -328,9 +328,9 @@ public class BaseScanFragment : BaseFragment, EMDKManager.IEMDKListener
         {
             if ((scannerList != null) && (scannerList.Count > 0))
             {
-                // Always uses the "2D Barcode Imager" device; First throws if the list has no
+                // Uses the "2D Barcode Imager" device, or the default scanner when the list has no
                 // device by that name.
-                ScannerInfo sconfig = scannerList.First(x => x.FriendlyName == "2D Barcode Imager");
+                ScannerInfo sconfig = scannerList.FirstOrDefault(x => x.FriendlyName == "2D Barcode Imager") ?? scannerList[defaultIndex];
 
                 scanner = barcodeManager.GetDevice(sconfig);
             }
@@ -441,15 +441,15 @@ public class BaseScanFragment : BaseFragment, EMDKManager.IEMDKListener
             {
                 String dataString = data.Data;
                 System.Console.WriteLine(dataString);
-                // The handler is taken before the index moves on and runs once, posted to the UI
-                // thread, which picks it up after the increment below; so a step handler that
-                // moves ScanSequenceIndex back on a bad scan has the last word.
+                // The handler is taken and the index moved on before the handler is posted to the
+                // UI thread, so a step handler that moves ScanSequenceIndex back on a bad scan has
+                // the last word.
                 var action = ScanSequence[ScanSequenceIndex];
+                ScanSequenceIndex++;
                 Activity.RunOnUiThread(() =>
                 {
                     action(dataString);
                 });
-                ScanSequenceIndex++;
             }
         }
     }

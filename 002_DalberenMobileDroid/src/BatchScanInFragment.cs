@@ -96,8 +96,9 @@ namespace Dalberen.Mobile.Droid
             if (!_pendingItems.Any())
                 return;
 
-            // The count is taken before the await and read again for the toast. Both reads agree
-            // because the lists are only cleared after the response.
+            // Scanning stops while the request runs, so no item is added that the request would not
+            // send; ResetScan clears the lists after the response and Start scans again.
+            Stop();
             AndHUD.Shared.Show(Activity, $"Scanning In {_pendingItems.Count} item(s)...", -1, MaskType.Black);
 
             var viewModel = new BatchScanInRequestViewModel
@@ -165,13 +166,12 @@ namespace Dalberen.Mobile.Droid
             string messageText = null;
 
             // Location barcodes are "IL" plus a number, with an optional "#" and a reason. For
-            // "IL42#Damaged" the id is 42 and the reason is "Damaged". A non-numeric id makes
-            // Convert.ToInt32 throw.
-            if (scanData.StartsWith("IL") && scanData.Length > 2)
+            // "IL42#Damaged" the id is 42 and the reason is "Damaged". A non-numeric id is
+            // refused.
+            var data = scanData.Split("#".ToCharArray());
+            if (scanData.StartsWith("IL") && scanData.Length > 2 && int.TryParse(data[0].Replace("IL", string.Empty).Trim(), out _inventoryLocationId))
             {
                 messageText = scanData.Replace("IL", "Location Id: ");
-                var data = scanData.Split("#".ToCharArray());
-                _inventoryLocationId = Convert.ToInt32(data[0].Replace("IL", string.Empty).Trim());
                 if (data.Length > 1)
                     _inventoryLocationReason = data[1].Trim();
             }
@@ -209,14 +209,13 @@ namespace Dalberen.Mobile.Droid
             // An "II" barcode carries a numeric item id and leaves barcodeId null. An "IG" barcode
             // carries a text barcode and leaves the id at 0. The server request receives whichever
             // one was set.
-            if (scanData.StartsWith("II") && scanData.Length > 2)
+            if (scanData.StartsWith("II") && scanData.Length > 2 && int.TryParse(scanData.Replace("II", string.Empty).Trim(), out inventoryItemId))
             {
-                inventoryItemId = Convert.ToInt32(scanData.Replace("II", string.Empty).Trim());
                 itemLabel = scanData.Replace("II", "Inventory Item Id: ");
             }
             else if (scanData.StartsWith("IG") && scanData.Length > 2)
             {
-                barcodeId = scanData.Replace("IG", string.Empty).Trim();
+                barcodeId = scanData.Substring(2).Trim();
                 itemLabel = "Barcode: " + barcodeId;
             }
             else

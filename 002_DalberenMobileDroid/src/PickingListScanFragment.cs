@@ -30,6 +30,7 @@ namespace Dalberen.Mobile.Droid
 
         // Picking list sequence for items passed to the Api Call.
         int _inventoryItemId;
+        string _barcodeId;
         int _jobCostId;
         int _inventoryLocationId;
         string _inventoryLocationReason;
@@ -99,6 +100,7 @@ namespace Dalberen.Mobile.Droid
             {
                 OperatorId = _operatorId,
                 InventoryItemId = _inventoryItemId,
+                BarcodeId = _barcodeId,
                 InventoryLocationId = _inventoryLocationId,
                 JobCostId = _jobCostId,
                 InventoryLocationReason = _inventoryLocationReason
@@ -132,10 +134,11 @@ namespace Dalberen.Mobile.Droid
         // This method sets the default look of the screen and fields.
         private void ResetScan()
         {
-            // The id fields are not cleared here, so they keep their old values until scanned
-            // again. Only the reason is blanked, because a location without "#" never overwrites
-            // it.
+            // The item id and barcode are cleared because an item label sets only one of them, and
+            // the reason because a location without "#" never overwrites it.
             ScanSequenceIndex = 0;
+            _inventoryItemId = 0;
+            _barcodeId = null;
 
             _textViewInstruction.Text = "Scan User";
             _textViewInventoryItemId.Text = $"- Inventory Id -";
@@ -154,13 +157,12 @@ namespace Dalberen.Mobile.Droid
             string errorText = null;
             string messageText = null;
             // Check that the scanned text starts with the picking list prefix and contains a value
-            if (scanData.StartsWith("JC") && scanData.Length > 2)
+            // The scan data is converted to an int variable and the type text and characters that are not part of the number are removed so that the API can
+            // add it to the database's jobcost field
+            if (scanData.StartsWith("JC") && scanData.Length > 2 && int.TryParse(scanData.Replace("JC", string.Empty).Trim(), out _jobCostId))
             {
                 // The display text is a string because it is shown on the screen.
                 messageText = scanData.Replace("JC", "Picking List Id: ");
-                // The scan data is converted to an int variable and the type text and characters that are not part of the number are removed so that the API can 
-                // add it to the database's jobcost field
-                _jobCostId = Convert.ToInt32(scanData.Replace("JC", string.Empty).Trim());
             }
             else  // If this condition is not met it will return this error message as to the criteria.
             {
@@ -191,15 +193,15 @@ namespace Dalberen.Mobile.Droid
             string errorText = null;
             string messageText = null;
             // Inventory item barcodes start with II
-            if (scanData.StartsWith("II") && scanData.Length > 2)
+            // Convert it to a int value removing the leading characters.
+            if (scanData.StartsWith("II") && scanData.Length > 2 && int.TryParse(scanData.Replace("II", string.Empty).Trim(), out _inventoryItemId))
             {
                 messageText = scanData.Replace("II", "Inventory Item Id: ");
-                // Convert it to a int value removing the leading characters.
-                _inventoryItemId = Convert.ToInt32(scanData.Replace("II", string.Empty).Trim());
             }
             else if (scanData.StartsWith("IG") && scanData.Length > 2)
             {
-                messageText = scanData.Replace("II", "Inventory Item Id: ");
+                messageText = scanData.Replace("IG", "Inventory Item Id: ");
+                _barcodeId = scanData.Substring(2).Trim();
             }
             else // If it doesn't meet a condition returns an error message.
             {
@@ -213,9 +215,8 @@ namespace Dalberen.Mobile.Droid
                 if (errorText != null) // if there is an error return the user to the proper field criteria sheets.
                 {
                     SetError(errorText);
-                    // A bad item scan sends the sequence back to index 1, the picking list step,
-                    // not the item step.
-                    ScanSequenceIndex = 1;
+                    // Index 2 repeats the item scan.
+                    ScanSequenceIndex = 2;
                     return;
                 }
 
@@ -233,12 +234,11 @@ namespace Dalberen.Mobile.Droid
             string messageText = null;
 
             // Inventory location barcodes start with IL
-            if (scanData.StartsWith("IL") && scanData.Length > 2)
+            // The text after a # is the location reason
+            var data = scanData.Split("#".ToCharArray());
+            if (scanData.StartsWith("IL") && scanData.Length > 2 && int.TryParse(data[0].Replace("IL", string.Empty).Trim(), out _inventoryLocationId))
             {
                 messageText = scanData.Replace("IL", "Inventory Location Id: ");
-                // The text after a # is the location reason
-                var data = scanData.Split("#".ToCharArray());
-                _inventoryLocationId = Convert.ToInt32(data[0].Replace("IL", string.Empty).Trim());
                 if (data.Length > 1)
                 {
                     _inventoryLocationReason = data[1].Trim();
@@ -257,8 +257,8 @@ namespace Dalberen.Mobile.Droid
                 if (errorText != null) // If there is an error we need to provide a message and guide them back.
                 {
                     SetError(errorText);
-                    // A bad location scan also returns to index 1, the picking list step.
-                    ScanSequenceIndex = 1;
+                    // Index 3 repeats the location scan.
+                    ScanSequenceIndex = 3;
                     return;
                 }
 

@@ -32,6 +32,7 @@ namespace Dalberen.Mobile.Droid
 
         // Picking list sequence for items passed to the Api Call.
         int _inventoryItemId;
+        string _barcodeId;
         /// <summary>
         /// Set once in the constructor and never scanned, so it stays fixed for this fragment's
         /// whole life.
@@ -102,6 +103,7 @@ namespace Dalberen.Mobile.Droid
             {
                 OperatorId = _operatorId,
                 InventoryItemId = _inventoryItemId,
+                BarcodeId = _barcodeId,
                 InventoryLocationId = _inventoryLocationId,
                 JobCostId = _jobCostId,
                 InventoryLocationReason = _inventoryLocationReason
@@ -133,9 +135,12 @@ namespace Dalberen.Mobile.Droid
         // Sets fields to their default value and resets the scan sequence index
         private void ResetScan()
         {
-            // The ids keep their last values. Only the reason is cleared, so a location scanned
-            // without "#" sends an empty reason.
+            // The job cost id is kept. The item id and barcode are cleared because an item label
+            // sets only one of them, and the reason so a location scanned without "#" sends an
+            // empty reason.
             ScanSequenceIndex = 0;
+            _inventoryItemId = 0;
+            _barcodeId = null;
 
             _textViewInstruction.Text = "Scan User";
             _textViewInventoryItemId.Text = $"- Inventory Id -";
@@ -153,14 +158,14 @@ namespace Dalberen.Mobile.Droid
             string errorText = null;
             string messageText = null;
 
-            if (scanData.StartsWith("II") && scanData.Length > 2)
+            if (scanData.StartsWith("II") && scanData.Length > 2 && int.TryParse(scanData.Replace("II", string.Empty).Trim(), out _inventoryItemId))
             {
                 messageText = scanData.Replace("II", "Inventory Item Id: ");
-                _inventoryItemId = Convert.ToInt32(scanData.Replace("II", string.Empty).Trim());
             }
             else if (scanData.StartsWith("IG") && scanData.Length > 2)
             {
-                messageText = scanData.Replace("II", "Inventory Item Id: ");
+                messageText = scanData.Replace("IG", "Inventory Item Id: ");
+                _barcodeId = scanData.Substring(2).Trim();
             }
             else
             {
@@ -191,13 +196,12 @@ namespace Dalberen.Mobile.Droid
             string errorText = null;
             string messageText = null;
 
-            if (scanData.StartsWith("IL") && scanData.Length > 2)
+            // For "IL7#Returned" the location id is 7 and the reason is "Returned". A
+            // non-numeric id is refused.
+            var data = scanData.Split("#".ToCharArray());
+            if (scanData.StartsWith("IL") && scanData.Length > 2 && int.TryParse(data[0].Replace("IL", string.Empty).Trim(), out _inventoryLocationId))
             {
                 messageText = scanData.Replace("IL", "Inventory Location Id: ");
-                // For "IL7#Returned" the location id is 7 and the reason is "Returned". A
-                // non-numeric id throws.
-                var data = scanData.Split("#".ToCharArray());
-                _inventoryLocationId = Convert.ToInt32(data[0].Replace("IL", string.Empty).Trim());
                 if (data.Length > 1)
                 {
                     _inventoryLocationReason = data[1].Trim();
@@ -216,9 +220,8 @@ namespace Dalberen.Mobile.Droid
                 if (errorText != null)
                 {
                     SetError(errorText);
-                    // Index 1 here is the item step, so a bad location scan sends the sequence
-                    // back to the item scan.
-                    ScanSequenceIndex = 1;
+                    // Index 2 here is the location step, so the location is scanned again.
+                    ScanSequenceIndex = 2;
                     return;
                 }
 

@@ -129,8 +129,11 @@ public class ScanInFragment : BaseScanFragment
         _buttonScan.Visibility = ViewStates.Gone;
         _buttonCancel.Enabled = false;
         _postUserInstrutctionText = "Scan Item...";
-        // The reason is cleared because a later location label without "#" leaves it untouched.
-        // The item id, barcode and location id are not cleared.
+        // The values are cleared because a later item or location label sets only some of them:
+        // a barcode leaves the item id, a location without "#" leaves the reason.
+        _inventoryItemId = 0;
+        _barcodeId = null;
+        _inventoryLocationId = 0;
         _inventoryLocationReason = string.Empty;
     }    
     
@@ -141,19 +144,15 @@ public class ScanInFragment : BaseScanFragment
 
         // An item label is either "II" plus a numeric id, or "IG" plus a barcode string. A bare
         // prefix of length 2 is rejected. For example, "II 42" gives item id 42.
-        if (scanData.StartsWith("II") && scanData.Length > 2)
+        // A label whose text after "II" is not an integer is refused with the error text.
+        if (scanData.StartsWith("II") && scanData.Length > 2 && int.TryParse(scanData.Replace("II", String.Empty).Trim(), out _inventoryItemId))
         {
             messageText = scanData.Replace("II", "Inventory Item Id: ");
-            // Convert.ToInt32 throws FormatException when the text after "II" is not an integer,
-            // so a malformed label fails here instead of showing the error text.
-            _inventoryItemId = Convert.ToInt32(scanData.Replace("II", String.Empty).Trim());
         }
         else if (scanData.StartsWith("IG") && scanData.Length > 2)
         {
-            // This replaces "II", not "IG", so for a barcode label the display text keeps its "IG"
-            // prefix.
-            messageText = scanData.Replace("II", "Inventory Item Id: ");
-            _barcodeId = scanData.Replace("IG", String.Empty).Trim();
+            messageText = scanData.Replace("IG", "Inventory Item Id: ");
+            _barcodeId = scanData.Substring(2).Trim();
         }
         else
         {
@@ -184,12 +183,11 @@ public class ScanInFragment : BaseScanFragment
 
         // A location label is "IL", the numeric id, and optionally "#" followed by a reason. For
         // example, "IL7#Damaged" gives location 7 and the reason "Damaged".
-        if (scanData.StartsWith("IL") && scanData.Length > 2)
+        var splits = scanData.Split("#".ToCharArray());
+        if (scanData.StartsWith("IL") && scanData.Length > 2 && int.TryParse(splits[0].Replace("IL", String.Empty).Trim(), out _inventoryLocationId))
         {
             messageText = scanData.Replace("IL", "Inventory Location Id: ");
-            var splits = scanData.Split("#".ToCharArray());
 
-            _inventoryLocationId = Convert.ToInt32(splits[0].Replace("IL", String.Empty).Trim());
             if(splits.Length > 1)
             {
                 _inventoryLocationReason = splits[1].Trim();
@@ -206,9 +204,8 @@ public class ScanInFragment : BaseScanFragment
             if (errorText != null)
             {
                 SetError(errorText);
-                // After a bad location scan the index goes back to 1, so the next scan is read as
-                // an item and not as a location.
-                ScanSequenceIndex = 1;
+                // Setting the index to 2 makes the next scan be treated as a location scan again.
+                ScanSequenceIndex = 2;
                 return;
             }
 

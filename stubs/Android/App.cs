@@ -192,7 +192,7 @@ namespace Android.App
         internal override string Describe() =>
             $"Date picker: {_date:yyyy-MM-dd} (from {Day(DatePicker.MinDate):yyyy-MM-dd} to {Day(DatePicker.MaxDate):yyyy-MM-dd})";
 
-        private static DateTime Day(long millisecondsSinceEpoch) => DateTime.UnixEpoch.AddMilliseconds(millisecondsSinceEpoch).Date;
+        private static DateTime Day(long millisecondsSinceEpoch) => DateTimeOffset.FromUnixTimeMilliseconds(millisecondsSinceEpoch).LocalDateTime.Date;
 
         public class DateSetEventArgs : EventArgs
         {

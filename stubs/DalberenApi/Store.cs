@@ -202,7 +202,7 @@ public sealed class Store
             {
                 throw new RefusedException($"Job cost {jobCost.Id} is already picked");
             }
-            var item = FindItem(request.InventoryItemId, null);
+            var item = FindItem(request.InventoryItemId, request.BarcodeId);
             var location = FindLocation(request.InventoryLocationId);
             var now = DateTimeOffset.Now;
             jobCost.InventoryItemId = item.Id;

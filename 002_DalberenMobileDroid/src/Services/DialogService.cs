@@ -43,8 +43,8 @@ public static class DialogService
     }    
     
     /// <summary>
-    /// The task completes with the chosen index, or with -1 for Close. If the dialog is dismissed
-    /// some other way, the task never completes.
+    /// The task completes with the chosen index, or with -1 for Close. The dialog cannot be
+    /// dismissed by back or an outside tap, so the task always completes.
     /// </summary>
     public static Task<int> ShowChoiceDialogAsync(Android.Content.Context context, string title, string[] items)
     {
@@ -53,6 +53,7 @@ public static class DialogService
         using (var builder = new AlertDialog.Builder(context))
         {
             builder.SetTitle(title);
+            builder.SetCancelable(false);
             builder.SetItems(items, (EventHandler<DialogClickEventArgs>)((sender, e) => {
                 // TrySetResult is used because selecting an item and then pressing Close would
                 // otherwise try to set the result twice.
@@ -77,14 +78,14 @@ public static class DialogService
             selectedDate.Day);
 
         if(minDate != null) {
-            // The limits are milliseconds since the Unix epoch. The DateTime Kind is ignored, so
-            // the value is treated as UTC.
-            dateDialog.DatePicker.MinDate = (long)(minDate!.Value - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            // The limits are milliseconds since the Unix epoch; an unspecified DateTime Kind is
+            // taken as local time, as the picker shows its dates.
+            dateDialog.DatePicker.MinDate = new DateTimeOffset(minDate!.Value).ToUnixTimeMilliseconds();
         }
 
         if (maxDate != null)
         {
-            dateDialog.DatePicker.MaxDate = (long)(maxDate!.Value - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            dateDialog.DatePicker.MaxDate = new DateTimeOffset(maxDate!.Value).ToUnixTimeMilliseconds();
         }
 
         dateDialog.Show();
