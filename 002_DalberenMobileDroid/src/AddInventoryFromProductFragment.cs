@@ -134,7 +134,7 @@ public class AddInventoryFromProductFragment : BaseScanFragment
         _buttonScan.Visibility = ViewStates.Gone;
         _buttonCancel.Enabled = false;
         // Instruction shown once the badge scan is accepted.
-        _postUserInstrutctionText = "Scan Item...";
+        _postUserInstructionText = "Scan Item...";
     }
 
     /// <summary>

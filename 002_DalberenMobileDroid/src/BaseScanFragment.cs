@@ -49,7 +49,7 @@ public class BaseScanFragment : BaseFragment, EMDKManager.IEMDKListener
     /// </summary>
     protected List<Action<string>> ScanSequence = new List<Action<string>>();
 
-    protected string _postUserInstrutctionText;
+    protected string _postUserInstructionText;
 
     public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
     {
@@ -572,7 +572,7 @@ public class BaseScanFragment : BaseFragment, EMDKManager.IEMDKListener
             }
             if (_textViewInstruction != null)
             {
-                _textViewInstruction.Text = _postUserInstrutctionText;
+                _textViewInstruction.Text = _postUserInstructionText;
             }
         });
     }

@@ -154,7 +154,7 @@ namespace Dalberen.Mobile.Droid
             _buttonScanIn.Visibility = ViewStates.Gone;
             _buttonCancel.Enabled = false;
 
-            _postUserInstrutctionText = "Scan Location...";
+            _postUserInstructionText = "Scan Location...";
             // The null check is needed because ResetScan runs inside OnCreateView before the
             // adapter would be seen on a later call.
             _listAdapter?.NotifyDataSetChanged();

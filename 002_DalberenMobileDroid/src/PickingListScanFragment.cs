@@ -147,7 +147,7 @@ namespace Dalberen.Mobile.Droid
             _buttonScan.Visibility = ViewStates.Gone;
             _buttonCancel.Enabled = false;
 
-            _postUserInstrutctionText = "Scan Picking List...";
+            _postUserInstructionText = "Scan Picking List...";
             _inventoryLocationReason = string.Empty;
         }
 

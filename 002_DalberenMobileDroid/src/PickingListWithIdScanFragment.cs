@@ -148,7 +148,7 @@ namespace Dalberen.Mobile.Droid
             _buttonScan.Visibility = ViewStates.Gone;
             _buttonCancel.Enabled = false;
 
-            _postUserInstrutctionText = "Scan Inventory Item...";
+            _postUserInstructionText = "Scan Inventory Item...";
             _inventoryLocationReason = string.Empty;
         }
 

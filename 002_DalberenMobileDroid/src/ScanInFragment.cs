@@ -128,7 +128,7 @@ public class ScanInFragment : BaseScanFragment
 
         _buttonScan.Visibility = ViewStates.Gone;
         _buttonCancel.Enabled = false;
-        _postUserInstrutctionText = "Scan Item...";
+        _postUserInstructionText = "Scan Item...";
         // The values are cleared because a later item or location label sets only some of them:
         // a barcode leaves the item id, a location without "#" leaves the reason.
         _inventoryItemId = 0;
