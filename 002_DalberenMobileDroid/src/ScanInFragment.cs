@@ -31,7 +31,7 @@ public class ScanInFragment : BaseScanFragment
     {
         base.OnCreate(savedInstanceState);
 
-        _apiRestService = new Core.Services.ApiRestService();
+        _apiRestService = new ApiRestService();
 
         ScanSequenceIndex = 0;
         // Order matters: the base class presumably dispatches each scan to the entry at
@@ -103,8 +103,8 @@ public class ScanInFragment : BaseScanFragment
             builder.SetTitle("Scan In Failed");
             // This assumes a failed response carries at least one entry in ErrorResponse.
             builder.SetMessage(response.ErrorResponse[0].Message + "\n\nPlease try again");
-            builder.SetPositiveButton("OK", (EventHandler<DialogClickEventArgs>)((senderAlert, args) => {
-            }));
+            builder.SetPositiveButton("OK", (senderAlert, args) => {
+            });
 
             builder.Create().Show();
         }

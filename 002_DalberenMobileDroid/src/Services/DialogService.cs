@@ -35,9 +35,9 @@ public static class DialogService
         new AlertDialog.Builder(context)
             .SetTitle(title)
             .SetItems(items,
-                (EventHandler<DialogClickEventArgs>)((sender, e) => {
+                (sender, e) => {
                     callback(e.Which);
-                }))
+                })
             .SetPositiveButton("Close", (s, args) => { })
             .Create().Show();
     }    
@@ -54,11 +54,11 @@ public static class DialogService
         {
             builder.SetTitle(title);
             builder.SetCancelable(false);
-            builder.SetItems(items, (EventHandler<DialogClickEventArgs>)((sender, e) => {
+            builder.SetItems(items, (sender, e) => {
                 // TrySetResult is used because selecting an item and then pressing Close would
                 // otherwise try to set the result twice.
                 tcs.TrySetResult(e.Which);
-            }));
+            });
             builder.SetPositiveButton("Close", (s, args) => { tcs.TrySetResult(-1); });
             builder.Show();
         }
@@ -70,9 +70,9 @@ public static class DialogService
     {
         var dateDialog = new DatePickerDialog(
             context,
-            (EventHandler<DatePickerDialog.DateSetEventArgs>)((sender, e) => {
+            (sender, e) => {
                 callback(e.Date);
-            }),
+            },
             selectedDate.Year,
             selectedDate.Month - 1,
             selectedDate.Day);
@@ -80,12 +80,12 @@ public static class DialogService
         if(minDate != null) {
             // The limits are milliseconds since the Unix epoch; an unspecified DateTime Kind is
             // taken as local time, as the picker shows its dates.
-            dateDialog.DatePicker.MinDate = new DateTimeOffset(minDate!.Value).ToUnixTimeMilliseconds();
+            dateDialog.DatePicker.MinDate = new DateTimeOffset(minDate.Value).ToUnixTimeMilliseconds();
         }
 
         if (maxDate != null)
         {
-            dateDialog.DatePicker.MaxDate = new DateTimeOffset(maxDate!.Value).ToUnixTimeMilliseconds();
+            dateDialog.DatePicker.MaxDate = new DateTimeOffset(maxDate.Value).ToUnixTimeMilliseconds();
         }
 
         dateDialog.Show();
