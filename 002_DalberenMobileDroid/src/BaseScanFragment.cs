@@ -264,10 +264,9 @@ public class BaseScanFragment : BaseFragment, EMDKManager.IEMDKListener
 
     void barcodeManager_Connection(object sender, BarcodeManager.ScannerConnectionEventArgs e)
     {
-        string tag = "";
         // TAG is always empty, so the branch below runs only for a scanner with an empty friendly
         // name; otherwise the event is only logged.
-        string TAG = tag;
+        string TAG = "";
         ScannerInfo scannerInfo = e.P0;
         BarcodeManager.ConnectionState connectionState = e.P1;
         var statusExtScanner = connectionState.ToString();

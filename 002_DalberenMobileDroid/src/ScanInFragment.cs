@@ -34,7 +34,7 @@ public class ScanInFragment : BaseScanFragment
         _apiRestService = new ApiRestService();
 
         ScanSequenceIndex = 0;
-        // Order matters: the base class presumably dispatches each scan to the entry at
+        // Order matters: the base class dispatches each scan to the entry at
         // ScanSequenceIndex, so entry 0 handles the badge, 1 the item, 2 the location.
         ScanSequence = new List<Action<string>>
         {
